@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ToggleSkinGroup : MonoBehaviour {
+
+	private ToggleGroup toggleGroup;
+	// Use this for initialization
+	void Start () {
+		toggleGroup = this.gameObject.GetComponent<ToggleGroup> ();
+
+		Toggle[] toggles = this.gameObject.GetComponentsInChildren<Toggle> ();
+
+		// Toggle order under this object must match the colour indices; an index past the last
+		// toggle throws.
+		toggleGroup.NotifyToggleOn (toggles [GameData.uiColorIndex]);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
