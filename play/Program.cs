@@ -2,6 +2,7 @@
 // the scenes and prefabs with blank art, then feeds typed commands to the player loop as input.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -52,7 +53,7 @@ public static class Program
 
 	static string Run(string[] words)
 	{
-		float[] n = words.Skip(1).Select(w => float.TryParse(w, out float f) ? f : float.NaN).ToArray();
+		float[] n = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
 		switch (words.FirstOrDefault())
 		{
 		case null:
@@ -133,6 +134,10 @@ public static class Program
 			if (o.GetComponent<ObjectBall>() != null || parent == "BlockLayer" || parent == "BlockBallLayer")
 			{
 				lines.Add(o.name + " " + (Vector2)o.transform.position + (mesh?.text.Length > 0 ? ": " + mesh.text : ""));
+			}
+			if (o.GetComponent<Toggle>()?.isOn == true)
+			{
+				lines.Add(Path(o) + " is on");
 			}
 			if (o.GetComponent<Image>()?.sprite != null)
 			{

@@ -19,7 +19,7 @@ public class GameData
 	public static bool firstDead = true;
 
 	/// <summary>
-	/// PlayerPrefs returns 0 for missing keys, so a first run loads best layer 0 and sound value 0.
+	/// PlayerPrefs returns 0 for missing keys, so a first run loads best layer 0; sound stays on.
 	/// A stored uiColorIndex outside UIColors throws.
 	/// </summary>
 	public static void Load()
@@ -27,7 +27,7 @@ public class GameData
 		bestLayer = PlayerPrefs.GetInt("bestLayer");
 		coin = PlayerPrefs.GetInt("coin");
 		LaunguangeType = PlayerPrefs.GetInt("LaunguangeType");
-		soundOn = PlayerPrefs.GetInt ("soundOn");
+		soundOn = PlayerPrefs.GetInt ("soundOn", soundOn);
 		uiColorIndex = PlayerPrefs.GetInt ("uiColorIndex");
 		UIColor = Game.Const.UIColors [uiColorIndex];
 	}

@@ -178,6 +178,7 @@ public class GameUIManager : MonoBehaviour {
         if (GameData.gameLock) {
             return;
         }
+        OnReviveResult();
     }
 
     public void OnReviveResult()

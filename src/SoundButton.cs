@@ -14,6 +14,7 @@ public class SoundButton : MonoBehaviour {
 		Image image = GetComponent<Image>();
 
 		image.sprite = GameData.soundOn==0?off:on;
+		Camera.main.GetComponent<AudioSource> ().volume = GameData.soundOn;
 	}
 
 

@@ -112,10 +112,9 @@ namespace UnityEngine
 						}
 						Rigidbody2D body = Body(a);
 						a.transform.position = nearest + normal * (((CircleCollider2D)a).radius + 1e-4f);
-						if (System.Math.Abs(normal.x) > System.Math.Abs(normal.y) ? body.velocity.x * normal.x < 0 : body.velocity.y * normal.y < 0)
-						{
-							body.velocity = System.Math.Abs(normal.x) > System.Math.Abs(normal.y) ? new Vector2(-body.velocity.x, body.velocity.y) : new Vector2(body.velocity.x, -body.velocity.y);
-						}
+						// A face turns back one axis, a corner each axis that the body moves into.
+						body.velocity.x *= body.velocity.x * normal.x < 0 ? -1f : 1f;
+						body.velocity.y *= body.velocity.y * normal.y < 0 ? -1f : 1f;
 						a.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
 						b.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
 					}
