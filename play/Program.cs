@@ -133,7 +133,7 @@ public static class Program
 			}
 			if (o.GetComponent<ObjectBall>() != null || parent == "BlockLayer" || parent == "BlockBallLayer")
 			{
-				lines.Add(o.name + " " + (Vector2)o.transform.position + (mesh?.text.Length > 0 ? ": " + mesh.text : ""));
+				lines.Add(o.name + " " + (Vector2)o.transform.position + (mesh?.text.Length > 0 ? ": " + mesh.text : "") + " " + o.GetComponent<SpriteRenderer>().color);
 			}
 			if (o.GetComponent<Toggle>()?.isOn == true)
 			{

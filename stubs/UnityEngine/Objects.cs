@@ -70,12 +70,12 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>()
 		{
-			return Tree().Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+			return Tree(true).Where(o => o.active).SelectMany(o => o.components.OfType<T>()).ToArray();
 		}
 
-		internal IEnumerable<GameObject> Tree()
+		internal IEnumerable<GameObject> Tree(bool activeOnly = false)
 		{
-			return new[] { this }.Concat(transform.children.SelectMany(c => c.gameObject.Tree()));
+			return new[] { this }.Concat(transform.children.Where(c => c.gameObject.active || !activeOnly).SelectMany(c => c.gameObject.Tree(activeOnly)));
 		}
 
 		/// <summary>By name, or by a "Parent/Child" path that ends the object's own path, among active objects.</summary>
