@@ -148,7 +148,11 @@ namespace UnityEngine
 
 		internal void RunInvokes()
 		{
-			foreach (var pair in invokes?.ToList() ?? new List<KeyValuePair<string, float[]>>())
+			if (invokes == null)
+			{
+				return;
+			}
+			foreach (var pair in invokes.ToList())
 			{
 				while (invokes.ContainsKey(pair.Key) && pair.Value[0] <= Time.time + 1e-4f)
 				{
