@@ -82,7 +82,7 @@ public static class Program
 			for (int i = 0; i < 3; i++)
 			{
 				Vector2 at = i == 0 ? new Vector2(n[0], n[1]) : new Vector2(n[2], n[3]);
-				Input.touches = mouse ? new Touch[0] : new[] { new Touch { position = at, phase = (TouchPhase)(i == 0 ? 0 : i == 1 ? 1 : 3) } };
+				Input.touches = mouse ? new Touch[0] : new[] { new Touch { position = at, phase = new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended }[i] } };
 				Input.mousePosition = at;
 				Input.mouseHeld = mouse && i < 2;
 				Input.mouseUp = mouse && i == 2;

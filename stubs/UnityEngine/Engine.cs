@@ -31,7 +31,7 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { None, Escape, F1 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
