@@ -126,7 +126,8 @@ public static class Program
 		foreach (GameObject o in shown)
 		{
 			string parent = o.transform.parent?.gameObject.name;
-			TextMesh mesh = o.transform.Find("Text")?.gameObject.activeInHierarchy == true ? o.transform.Find("Text").GetComponent<TextMesh>() : null;
+			Transform label = o.transform.Find("Text");
+			TextMesh mesh = label != null && label.gameObject.activeInHierarchy ? label.GetComponent<TextMesh>() : null;
 			if (o.GetComponent<Text>() != null)
 			{
 				lines.Add(Path(o) + ": " + o.GetComponent<Text>().text);
