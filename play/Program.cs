@@ -262,7 +262,7 @@ public static class Program
 
 		GameObject main = Child(ui, "MainPanel");
 		Add<GameMgr>(main);
-		Button(main, "ButtonPause", manager.OnButtonPlauseClick);
+		Button(main, "ButtonPause", manager.OnButtonPlauseClick).GetComponent<Image>().rect = new Rect(0f, 1160f, 120f, 120f);
 		Add<LayerChange>(Label(main, "Layer", "", false));
 		Add<CoinChange>(Label(main, "Coin", "", false));
 

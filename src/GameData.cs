@@ -72,7 +72,7 @@ public class GameData
 
 	public static bool IsPointerOverUIObject(Vector2 screenPosition)
 	{
-		var eventDataCurrentPosition = new PointerEventData(EventSystem.current) { pressPosition = Input.mousePosition, position = Input.mousePosition };
+		var eventDataCurrentPosition = new PointerEventData(EventSystem.current) { pressPosition = screenPosition, position = screenPosition };
 		var results = new List<RaycastResult>();
 		EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
 		return results.Count > 0;

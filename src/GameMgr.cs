@@ -163,14 +163,12 @@ public class GameMgr : MonoBehaviour
 		
 		if (Input.touchCount > 0)
 		{
-			// This checks the position stored from the previous touch, since touchPosition is
-			// refreshed only after this check.
+			touchPosition = Input.touches[0].position;
+			
 			if (GameData.IsPointerOverUIObject(touchPosition))
 			{
 				return;
 			}
-			
-			touchPosition = Input.touches[0].position;
 			
 			if (Input.touches[0].phase == TouchPhase.Began && gameState == GameState.Idle)
 			{
@@ -412,8 +410,8 @@ public class GameMgr : MonoBehaviour
 		int maxCount = UnityEngine.Random.Range(1, 3);
 		bool bBallBlock = false;
 		bool bCoinBlock = false;
-		// Layer 1 and every layer that is not a multiple of 3 start with the arrow flag already
-		// set, which blocks arrow spawns; arrows appear only on layers 3, 6, 9 and so on.
+		// Layer 1 and every layer that is a multiple of 3 start with the arrow flag already set,
+		// which blocks arrow spawns; arrows can appear on layers 2, 4, 5, 7 and so on.
 		bool bArrowUpBlock = GameData.curLayer == 1 ? true : GameData.curLayer % 3 == 0;
 		
 		for (int i = 0; i < MAX_LINE_BLOCK; ++i)
@@ -569,14 +567,14 @@ public class GameMgr : MonoBehaviour
 				Destroy(firstReturnObj);
 			}
 			
-			firstReturnObj = null;
-			
 			GameObject goText = ball.transform.Find("Text").gameObject;
 			TextMesh textMesh = goText.GetComponent<TextMesh>();
 			textMesh.text = "x" + ballCount.ToString();
 			goText.SetActive(true);
 			
 			CheckNextlayer();
+			
+			firstReturnObj = null;
 		}
 	}
 	

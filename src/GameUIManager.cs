@@ -50,7 +50,7 @@ public class GameUIManager : MonoBehaviour {
 
 	void Update()
 	{
-		if(Input.GetKeyDown(KeyCode.Escape))
+		if(Input.GetKeyDown(KeyCode.Escape) && !GameData.gameLock)
 		{
 			// Escape closes the topmost panel first: shop, then pause, then game over; only the
 			// bare login screen quits.
@@ -110,9 +110,10 @@ public class GameUIManager : MonoBehaviour {
 
 		GameMgr gm = MainPanel.GetComponent<GameMgr> ();
 		gm.StopGame();
+		MainPanel.SetActive(false);
 
 		// MoveLeft slides CurrentPanel out, so pointing it at the pause panel makes that panel
-		// leave together with the game screen.
+		// leave; the game screen is hidden at once.
 		CurrentPanel = PausePanel;
 		MoveLeft (LoginPanel);
 
@@ -145,6 +146,7 @@ public class GameUIManager : MonoBehaviour {
 
 		GameMgr gm = MainPanel.GetComponent<GameMgr> ();
 		gm.StopGame();
+		MainPanel.SetActive(false);
 
 		// Same as the pause case: the game-over panel slides off left while the login panel
 		// enters.

@@ -33,11 +33,11 @@ public class ObjectBlockArrowUp : MonoBehaviour
 		
 		if (dir == 0)
 		{
-			other.gameObject.GetComponent<Rigidbody2D>().velocity = (Vector2.up + Vector2.right) * GameData.GetBallMoveSpeed();
+			other.gameObject.GetComponent<Rigidbody2D>().velocity = (Vector2.up + Vector2.right).normalized * GameData.GetBallMoveSpeed();
 		}
 		else
 		{
-			other.gameObject.GetComponent<Rigidbody2D>().velocity = (Vector2.up + Vector2.left) * GameData.GetBallMoveSpeed();
+			other.gameObject.GetComponent<Rigidbody2D>().velocity = (Vector2.up + Vector2.left).normalized * GameData.GetBallMoveSpeed();
 		}
 	}
 }

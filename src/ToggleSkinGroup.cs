@@ -12,7 +12,7 @@ public class ToggleSkinGroup : MonoBehaviour {
 
 		// Toggle order under this object must match the colour indices; an index past the last
 		// toggle throws.
-		toggleGroup.NotifyToggleOn (toggles [GameData.uiColorIndex]);
+		toggles [GameData.uiColorIndex].isOn = true;
 	}
 	
 	// Update is called once per frame

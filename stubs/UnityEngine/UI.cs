@@ -1,7 +1,9 @@
 // Stand-in for Unity's UI and event system (Unity is not on this machine): values that the scripts set
-// and read, buttons and toggles that the start program presses, and no layout, so a UI raycast finds nothing.
+// and read, buttons and toggles that the start program presses, and for layout only the screen rect that
+// the start program gives an Image, which is what a UI raycast hits.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -32,6 +34,7 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
+		public Rect rect;
 	}
 
 	public class Button : Component
@@ -41,10 +44,11 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : Component
 	{
-		public void NotifyToggleOn(Toggle toggle) { toggle.isOn = true; }
+		/// <summary>Turns the other toggles under this group off; the one given is left as it is.</summary>
+		public void NotifyToggleOn(Toggle toggle) { Array.ForEach(gameObject.GetComponentsInChildren<Toggle>(), t => t.isOn = t.isOn && t == toggle); }
 	}
 
-	/// <summary>Turning one on turns the other toggles under its group off.</summary>
+	/// <summary>Turning one on tells its group, which turns the others off.</summary>
 	public class Toggle : Component
 	{
 		public ToggleGroup group;
@@ -63,7 +67,7 @@ namespace UnityEngine.UI
 				on = value;
 				if (on && group != null)
 				{
-					Array.ForEach(group.gameObject.GetComponentsInChildren<Toggle>(), t => t.isOn = t == this);
+					group.NotifyToggleOn(this);
 				}
 				onValueChanged.Invoke(on);
 			}
@@ -77,7 +81,10 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current;
 		void Awake() { current = this; }
-		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { }
+		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+		{
+			raycastResults.AddRange(PlayerLoop.objects.Where(o => o.activeInHierarchy && o.GetComponent<UI.Image>()?.rect.Contains(eventData.position) == true).Select(o => new RaycastResult()));
+		}
 	}
 
 	public class PointerEventData
