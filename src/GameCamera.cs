@@ -8,7 +8,7 @@ public class GameCamera : MonoBehaviour
 	/// <summary>
 	/// Read once when the class loads; a 1440-pixel-wide screen gives 2.
 	/// </summary>
-	public static float designScale = Screen.width / 720f;
+	public static float designScale = Screen.width / Game.Resolution.DesignWidth;
 
 	void Start ()
 	{

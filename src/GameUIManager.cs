@@ -248,20 +248,20 @@ public class GameUIManager : MonoBehaviour {
 			CurrentPanel.transform.localPosition = new Vector3(0, 0);
 			CurrentPanel.SetActive(true);
 			iTween.MoveTo(CurrentPanel, iTween.Hash(
-				"position", new Vector3(-720f, 0f, 0f),
+				"position", new Vector3(-Game.Resolution.DesignWidth, 0f, 0f),
 				"islocal", true,
-				"time", 0.75f,
+				"time", Game.Const.UIMoveTime,
 				"oncomplete", "onMoveLeftCompleteHide",
 				"oncompleteparams", CurrentPanel,
 				"oncompletetarget", this.gameObject));
 
 		}
-		showPanel.transform.localPosition = new Vector3(720f, 0f, 0f);
+		showPanel.transform.localPosition = new Vector3(Game.Resolution.DesignWidth, 0f, 0f);
 		showPanel.SetActive(true);
 		iTween.MoveTo(showPanel, iTween.Hash(
 			"position", new Vector3(0f, 0f, 0f),
 			"islocal", true,
-			"time", 0.75f,
+			"time", Game.Const.UIMoveTime,
 			"oncomplete", "OnMoveLeftCompleteShow",
 			"oncompleteparams", showPanel,
 			"oncompletetarget", this.gameObject));
@@ -290,13 +290,13 @@ public class GameUIManager : MonoBehaviour {
 	{
 		GameData.gameLock = true;
 		// 1280 places the panel one screen height above, from where it bounces down into view.
-		showPanel.transform.localPosition = new Vector3(0f, 1280f, 0f);
+		showPanel.transform.localPosition = new Vector3(0f, Game.Resolution.DesignHeight, 0f);
 		showPanel.SetActive(true);
 		iTween.MoveTo(showPanel, iTween.Hash(
 			"position", new Vector3(0f, 0f, 0f),
 			"islocal", true,
 			"easetype", iTween.EaseType.easeOutBounce,
-			"time", 0.75f,
+			"time", Game.Const.UIMoveTime,
 			"oncomplete", "OnMoveDownCompleteShow",
 			"oncompleteparams", showPanel,
 			"oncompletetarget", this.gameObject));
@@ -314,9 +314,9 @@ public class GameUIManager : MonoBehaviour {
 		showPanel.transform.localPosition = new Vector3(0f, 0f, 0f);
 		showPanel.SetActive(true);
 		iTween.MoveTo(showPanel, iTween.Hash(
-			"position", new Vector3(0f, 1280f, 0f),
+			"position", new Vector3(0f, Game.Resolution.DesignHeight, 0f),
 			"islocal", true,
-			"time", 0.5f,
+			"time", Game.Const.UIMoveTimeFast,
 			"oncomplete", "OnMoveUpCompleteHide",
 			"oncompleteparams", showPanel,
 			"oncompletetarget", this.gameObject));
