@@ -23,7 +23,7 @@ public class GameMgr : MonoBehaviour
 	private string blockPath = "Prefabs/block";
 	private string blockBallPath = "Prefabs/blockball";
 	private string blockCoinPath = "Prefabs/blockcoin";
-	private string blockArrowUp = "Prefabs/blockarrowup";
+	private string blockArrowUpPath = "Prefabs/blockarrowup";
 	
 	private GameObject blockBallLayer;
 	private GameObject blocklayer;
@@ -54,7 +54,7 @@ public class GameMgr : MonoBehaviour
 	private GameState gameState = GameState.Idle;
 	
 	private int framecount;
-	private int counttt;
+	private int spawnedBallCount;
 	
 	public GameMgr()
 	{
@@ -297,7 +297,7 @@ public class GameMgr : MonoBehaviour
 		
 		// Converts degrees to radians. Vector2.Angle returns 0 to 180, so the guide dots are
 		// always drawn upward from the ball.
-		float angle = 0.017453292f * Vector2.Angle(new Vector2(1f, 0f) , fireDirection);
+		float angle = Mathf.Deg2Rad * Vector2.Angle(new Vector2(1f, 0f) , fireDirection);
 		int length = 100;
 		Vector2 beginPos = WorldToScreenPoint(ball.transform.position);
 		Vector2 curPos = beginPos;
@@ -312,10 +312,10 @@ public class GameMgr : MonoBehaviour
 			{
 				// The first dot is offset by framecount mod 100 pixels, so the dotted line appears
 				// to crawl toward the aim point from frame to frame.
-				int temp = framecount % length;
+				int offset = framecount % length;
 				
-				curScreenPos.x = curPos.x + temp * Mathf.Cos(angle);
-				curScreenPos.y = curPos.y + temp * Mathf.Sin(angle);
+				curScreenPos.x = curPos.x + offset * Mathf.Cos(angle);
+				curScreenPos.y = curPos.y + offset * Mathf.Sin(angle);
 				
 				bFirst = false;
 			}
@@ -421,33 +421,33 @@ public class GameMgr : MonoBehaviour
 			// Of the 20 rolls: 0 gives an extra-ball pickup, 1 a coin, 2 an arrow, and 3 to 15 a
 			// numbered block. Each special type can appear at most once per row, and a roll that
 			// loses its slot falls through to the next rule.
-			int temp = UnityEngine.Random.Range(0, 20);
+			int roll = UnityEngine.Random.Range(0, 20);
 			
-			if (temp <= 0 && bBallBlock == false)
+			if (roll <= 0 && bBallBlock == false)
 			{
 				bBallBlock = true;
 				
-				GameObject objects = Resources.Load(blockBallPath) as GameObject;
-				goNew = Instantiate(objects) as GameObject;
+				GameObject prefab = Resources.Load(blockBallPath) as GameObject;
+				goNew = Instantiate(prefab) as GameObject;
 			}
-			else if (temp <= 1 && bCoinBlock == false)
+			else if (roll <= 1 && bCoinBlock == false)
 			{
 				bCoinBlock = true;
 				
-				GameObject objects = Resources.Load(blockCoinPath) as GameObject;
-				goNew = Instantiate(objects) as GameObject;
+				GameObject prefab = Resources.Load(blockCoinPath) as GameObject;
+				goNew = Instantiate(prefab) as GameObject;
 			}
-			else if (temp <= 2 && bArrowUpBlock == false)
+			else if (roll <= 2 && bArrowUpBlock == false)
 			{
-				GameObject objects = Resources.Load(blockArrowUp) as GameObject;
-				goNew = Instantiate(objects) as GameObject;
+				GameObject prefab = Resources.Load(blockArrowUpPath) as GameObject;
+				goNew = Instantiate(prefab) as GameObject;
 				
 				bArrowUpBlock = true;
 			}
-			else if (temp <= 15 && count < maxCount)
+			else if (roll <= 15 && count < maxCount)
 			{
-				GameObject objects = Resources.Load(blockPath) as GameObject;
-				goNew = Instantiate(objects) as GameObject;
+				GameObject prefab = Resources.Load(blockPath) as GameObject;
+				goNew = Instantiate(prefab) as GameObject;
 				
 				Component block = goNew.GetComponent<ObjectBlock>();
 				
@@ -474,12 +474,12 @@ public class GameMgr : MonoBehaviour
 			goNew.transform.parent = blocklayer.transform;
 		}
 
-        Vector3 adddidPosition = WorldToScreenPoint(blocklayer.transform.position);
+        Vector3 layerPosition = WorldToScreenPoint(blocklayer.transform.position);
         // The whole block layer moves down one row pitch (size plus space) in screen pixels on
         // every new row.
-        adddidPosition.y = adddidPosition.y - BLOCK_SPACE - BLOCK_SIZE;
-        adddidPosition = ScreenToWorldPoint(adddidPosition);
-        iTween.MoveTo(blocklayer, adddidPosition, 0.5f);
+        layerPosition.y = layerPosition.y - BLOCK_SPACE - BLOCK_SIZE;
+        layerPosition = ScreenToWorldPoint(layerPosition);
+        iTween.MoveTo(blocklayer, layerPosition, 0.5f);
 	}
 	
 	private void ReadyFire()
@@ -518,9 +518,9 @@ public class GameMgr : MonoBehaviour
 			TextMesh textMesh = goText.GetComponent<TextMesh>();
 			textMesh.text = "x" + readyFireCount.ToString();
 			
-			GameObject objects = Resources.Load(ballPath) as GameObject;
-			GameObject goNew = Instantiate(objects) as GameObject;
-			goNew.name = "ball" + (++counttt).ToString();
+			GameObject prefab = Resources.Load(ballPath) as GameObject;
+			GameObject goNew = Instantiate(prefab) as GameObject;
+			goNew.name = "ball" + (++spawnedBallCount).ToString();
 			goNew.transform.position = new Vector3(ball.transform.position.x, BALL_POSITION_Y, 0f);
 			goNew.GetComponent<Rigidbody2D>().simulated = true;
 			goNew.GetComponent<Rigidbody2D>().velocity = fireVelocity;
