@@ -6,14 +6,14 @@ public class GameLocalization : MonoBehaviour
 	/// <summary>
 	/// Columns 0 to 3 follow the Launguage values. Column 1 is also the lookup key.
 	/// </summary>
-	static List<string>[] strArray = new List<string>[4];
+	static List<string>[] strArray = new List<string>[Game.Launguage.MAX];
 
 	public static string GetText(string key)
 	
 	{
 		// Throws if called before readCSV has filled the columns. For CN the matched key is itself
 		// the text.
-		int keyIndex = strArray [1].IndexOf (key);
+		int keyIndex = strArray [Game.Launguage.CN].IndexOf (key);
 		string str = "key dummy " + key;
 
 		switch (GameData.LaunguangeType) {
@@ -25,7 +25,7 @@ public class GameLocalization : MonoBehaviour
 		case Game.Launguage.EN:
 			if (keyIndex == -1)
 				return str;
-			return strArray [0] [keyIndex];
+			return strArray [Game.Launguage.EN] [keyIndex];
 
 		case Game.Launguage.KR:
 			if (keyIndex == -1)
@@ -56,7 +56,7 @@ public class GameLocalization : MonoBehaviour
 		txt = txt.Replace ("\n", string.Empty);
 		string[] tableLine = txt.Split(char.Parse("\r"));
 
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < Game.Launguage.MAX; i++) {
 			strArray [i] = new List<string> ();
 		}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Flips GameData.LaunguangeType between 0 and 1; the sprite "on" stands for 1.
+/// Flips GameData.LaunguangeType between EN and CN; the sprite "on" stands for CN.
 /// </summary>
 public class LaunguageButton : MonoBehaviour {
 
@@ -16,17 +16,17 @@ public class LaunguageButton : MonoBehaviour {
 
 		Image image = GetComponent<Image>();
 
-		image.sprite = GameData.LaunguangeType==1?on:off;
+		image.sprite = GameData.LaunguangeType==Game.Launguage.CN?on:off;
 	}
 	
 	public void OnClick()
 	{
 
-		GameData.LaunguangeType = GameData.LaunguangeType==1?0:1;
+		GameData.LaunguangeType = GameData.LaunguangeType==Game.Launguage.CN?Game.Launguage.EN:Game.Launguage.CN;
 
 		Image image = GetComponent<Image>();
 	
-		image.sprite = GameData.LaunguangeType==1?on:off;
+		image.sprite = GameData.LaunguangeType==Game.Launguage.CN?on:off;
 
 		// Every LaunguageChange label reloads its text when this event fires.
 		EventDispatcher.TriggerEvent (Game.Event.LaunguageChanged);
