@@ -24,7 +24,7 @@ public class DontDestroy : MonoBehaviour
 
 		if (component != null)
 		{
-			var typeLog = ((object)component).GetType ();
+			var typeLog = component.GetType ();
 			// Set by name through reflection; if Log has no public "screenlog" field, nothing is
 			// set.
 			FieldInfo field = typeLog.GetField ("screenlog");

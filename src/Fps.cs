@@ -44,14 +44,14 @@ public class Fps : MonoBehaviour {
 	{
 		if (bShow == true) {
 
-			GUIStyle bb = new GUIStyle();
-			bb.normal.background = null;    //设置背景填充  
-			bb.normal.textColor = Color.green;   //设置字体颜色  
-			bb.fontSize = 48;       //字体大小  
+			GUIStyle style = new GUIStyle();
+			style.normal.background = null;    //设置背景填充  
+			style.normal.textColor = Color.green;   //设置字体颜色  
+			style.fontSize = 48;       //字体大小  
 			GUI.color =Color.green;
-			string mStr = fps.ToString("f2");
+			string fpsText = fps.ToString("f2");
 			// Drawn 140 pixels wide from the right edge, 10 pixels from the top.
-			GUI.Label(new Rect(Screen.width - 140, 10, 140, 48), mStr, bb);
+			GUI.Label(new Rect(Screen.width - 140, 10, 140, 48), fpsText, style);
 		}
 	}
 }
