@@ -3,10 +3,6 @@ using UnityEngine.UI;
 
 public class BestLayerChange : MonoBehaviour 
 {
-	public BestLayerChange()
-	{
-	}
-
 	/// <summary>
 	/// Shows the stored best layer at once, then keeps it current through BestLayerChanged.
 	/// </summary>

@@ -3,10 +3,6 @@ using UnityEngine.UI;
 
 public class CoinChange : MonoBehaviour 
 {
-	public CoinChange()
-	{
-	}
-
 	/// <summary>
 	/// Shows the current coin total at start, then refreshes it whenever CoinChanged is raised.
 	/// </summary>

@@ -12,10 +12,6 @@ public class ColorChange : MonoBehaviour
 
 	public EType Type;
 
-	public ColorChange()
-	{
-	}
-
 	/// <summary>
 	/// At start, Image and SpriteRenderer are colored regardless of Type, but a Text is not.
 	/// </summary>

@@ -56,10 +56,6 @@ public class GameMgr : MonoBehaviour
 	private int framecount;
 	private int spawnedBallCount;
 	
-	public GameMgr()
-	{
-	}
-	
 	public static GameMgr GetInstance()
 	{
 		return instance;

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ObjectBall : MonoBehaviour
 {
-	public ObjectBall()
-	{
-	}
-
 	void Start()
 	{
 	}

@@ -7,10 +7,6 @@ public class ObjectBlock : MonoBehaviour
 
 	private int hp = 1;
 	
-	public ObjectBlock()
-	{
-	}
-	
 	void Start()
 	{
 		hit = Resources.Load("Sounds/hitblock") as AudioClip;

@@ -4,10 +4,6 @@ public class ObjectBlockArrowUp : MonoBehaviour
 {
 	private AudioClip hit;
 	
-	public ObjectBlockArrowUp()
-	{
-	}
-	
 	void Start()
 	{
 		hit = Resources.Load("Sounds/hitblockarrow") as AudioClip;

@@ -7,10 +7,6 @@ public class ObjectBlockBall : MonoBehaviour
 	
 	private bool dropEvent = true;
 	
-	public ObjectBlockBall()
-	{
-	}
-	
 	void Start()
 	{
 		hit = Resources.Load("Sounds/hitball") as AudioClip;

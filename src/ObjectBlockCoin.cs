@@ -4,10 +4,6 @@ public class ObjectBlockCoin : MonoBehaviour
 {
 	private AudioClip hit;
 	
-	public ObjectBlockCoin()
-	{
-	}
-	
 	void Start()
 	{
 		hit = Resources.Load("Sounds/hitcoin") as AudioClip;

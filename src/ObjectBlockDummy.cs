@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ObjectBlockDummy : MonoBehaviour
 {
-	public ObjectBlockDummy()
-	{
-	}
-
 	void Start()
 	{
 	}

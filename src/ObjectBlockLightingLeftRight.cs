@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ObjectBlockLightingLeftRight : MonoBehaviour
 {
-	public ObjectBlockLightingLeftRight()
-	{
-	}
-	
 	void Start()
 	{
 	}

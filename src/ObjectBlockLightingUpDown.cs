@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ObjectBlockLightingUpDown : MonoBehaviour
 {
-	public ObjectBlockLightingUpDown()
-	{
-	}
-	
 	void Start()
 	{
 	}

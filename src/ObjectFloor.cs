@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ObjectFloor : MonoBehaviour
 {
-	public ObjectFloor()
-	{
-	}
-
 	void Start()
 	{
 	}
