@@ -3,11 +3,8 @@ using UnityEngine.UI;
 
 public class ToggleSkinGroup : MonoBehaviour {
 
-	private ToggleGroup toggleGroup;
 	// Use this for initialization
 	void Start () {
-		toggleGroup = this.gameObject.GetComponent<ToggleGroup> ();
-
 		Toggle[] toggles = this.gameObject.GetComponentsInChildren<Toggle> ();
 
 		// Toggle order under this object must match the colour indices; an index past the last
